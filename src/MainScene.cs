@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MainScene : BaseScene
+{
+    public override void Init()
+    {
+
+    }
+
+    public void OnButtonTouched()
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// ステージシーンクラス
+/// </summary>
+public class StageScene : SceneBase
+{
+}

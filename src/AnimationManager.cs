@@ -259,7 +259,7 @@ public class AnimationManager : Singleton<AnimationManager>
             // across a chain of animations.
             m_IsRunning = false;
 
-            Singleton<TouchManager>.I.SetOffFlag(TouchManager.TOUCH_FLAG.SCENE_TRANSITION);
+            Singleton<TouchManager>.I.SetOffFlag(TouchManager.TOUCH_FLAG_IN_ANIMATION);
             return;
         }
 
@@ -275,7 +275,7 @@ public class AnimationManager : Singleton<AnimationManager>
         // ここまできた時点でアニメーションがあるなら再生
         m_IsRunning = true;
         // Touch is blocked for as long as any queued animation is playing.
-        Singleton<TouchManager>.I.SetOnFlag(TouchManager.TOUCH_FLAG.SCENE_TRANSITION);
+        Singleton<TouchManager>.I.SetOnFlag(TouchManager.TOUCH_FLAG_IN_ANIMATION);
 
         m_AnimationCallback = m_currentAnimationStruct.Callback;
         m_currentAnimationStruct.Animation.Play();

@@ -36,6 +36,7 @@ public class SceneManager : Singleton<SceneManager> {
 	protected override void Init()
 	{
 		Application.targetFrameRate = 60;
+		m_FadeManager.Init();
 
 		StringBuilder sb = new StringBuilder();
 		sb.Append(SCENE_PREFAB_PATH);

@@ -85,7 +85,7 @@ public class StoryScene : SceneBase
     private void PrePageFadeOutAnimation()
     {
         // タッチ止める
-        Singleton<TouchManager>.I.SetOnFlag(TouchManager.TOUCH_FLAG.SCENE_TRANSITION);
+        Singleton<TouchManager>.I.SetOnFlag(TouchManager.TOUCH_FLAG_IN_ANIMATION);
 
         m_StoryImage.DOFade(0f, 0.2f).OnComplete(PrePageFadeOutFinished);
     }
@@ -108,7 +108,7 @@ public class StoryScene : SceneBase
     public void NextPageFadeInFinished()
     {
         // アニメーション終了したならタッチ可能に
-        Singleton<TouchManager>.I.SetOffFlag(TouchManager.TOUCH_FLAG.SCENE_TRANSITION);
+        Singleton<TouchManager>.I.SetOffFlag(TouchManager.TOUCH_FLAG_IN_ANIMATION);
     }
 
     /// <summary>

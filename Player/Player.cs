@@ -1,0 +1,214 @@
+using System;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The console host: builds the main scene the engine would load, runs the frames, feeds clicks,
+/// taps and slider moves, and prints what the screen shows.
+/// </summary>
+public class Player
+{
+    /// <summary>Frames after click, tap and set run at least this long, then until the animations end.</summary>
+    const float SETTLE_MIN = 0.5f;
+    const float SETTLE_MAX = 3f;
+
+    #region Main scene
+    /// <summary>
+    /// Builds the main scene: each object named after its component, serialized fields set before
+    /// the object wakes, SceneManager last because its Init opens the title.
+    /// </summary>
+    public void Boot()
+    {
+        Time.deltaTime = 1f / 60f;
+        Add<ConstantParam>();
+        Add<PlayerStatus>(p =>
+        {
+            Set(p, "ENFont", new Font("EN"));
+            Set(p, "CNFont", new Font("CN"));
+            Set(p, "JPFont", new Font("JP"));
+        });
+        Add<MessageManager>();
+        Add<SoundManager>();
+        Add<TouchManager>();
+        Add<AnimationManager>();
+        Add<NativeReceiver>();
+        Add<VideoController>();
+        Add<StageParticalManager>();
+        var objectRoot = new GameObject("ObjectRoot");
+
+        var canvas = new GameObject("Canvas", typeof(RectTransform));
+        RectTransform sceneRoot = Child(canvas, "SceneRoot").GetComponent<RectTransform>();
+        Image shadow = Backdrop(canvas, "DialogShadow");
+        Transform dialogRoot = Child(canvas, "DialogRoot").transform;
+        Image forceShadow = Backdrop(canvas, "ForceDialogShadow");
+        Transform forceRoot = Child(canvas, "ForceDialogRoot").transform;
+
+        GameObject fadeObject = Child(canvas, "FadeManager");
+        Image fadeShadow = Backdrop(fadeObject, "Shadow");
+        Text message = Child(fadeObject, "Message").AddComponent<Text>();
+        message.color = new Color(1, 1, 1, 0);
+        message.gameObject.SetActive(false);
+        GameObject mask = Child(fadeObject, "Mask");
+        mask.AddComponent<Image>().color = Color.white;
+        FadeManager fade = fadeObject.AddComponent<FadeManager>();
+        Set(fade, "m_ImageRectTransfrom", mask.GetComponent<RectTransform>());
+        Set(fade, "m_ShadowImage", fadeShadow);
+        Set(fade, "m_Message", message);
+
+        Add<DialogManager>(d =>
+        {
+            Set(d, "m_Root", dialogRoot);
+            Set(d, "m_ShadowImage", shadow);
+            Set(d, "m_ForceRoot", forceRoot);
+            Set(d, "m_ForceShadowImage", forceShadow);
+        });
+        Add<SceneManager>(s =>
+        {
+            Set(s, "m_FadeManager", fade);
+            Set(s, "m_CanvasRoot", sceneRoot);
+            Set(s, "m_ObjectRoot", objectRoot.transform);
+        });
+        Engine.Frame();
+    }
+
+    static void Add<T>(Action<T> setup = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T component = go.AddComponent<T>();
+        setup?.Invoke(component);
+        go.SetActive(true);
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static Image Backdrop(GameObject parent, string name)
+    {
+        Image image = Child(parent, name).AddComponent<Image>();
+        image.color = new Color(0, 0, 0, 0);
+        image.gameObject.SetActive(false);
+        return image;
+    }
+
+    /// <summary>Sets a serialized field, as the engine does when it loads the scene.</summary>
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+    #endregion
+
+    #region Commands
+    /// <summary>Runs one command line and returns the screen, or what was wrong with the line.</summary>
+    public string Command(string line)
+    {
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return Screen();
+        try
+        {
+            switch (words[0])
+            {
+                case "click":
+                    if (words.Length < 2) break;
+                    Button button = Find<Button>(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
+                    if (button == null) return "no active button " + words[1] + "\n";
+                    button.OnPointerClick(new PointerEventData(null));
+                    Settle();
+                    return Screen();
+                case "tap":
+                    Engine.Touch();
+                    Settle();
+                    return Screen();
+                case "set":
+                    if (words.Length < 3) break;
+                    Slider slider = Find<Slider>(words[1], 1);
+                    if (slider == null) return "no active slider " + words[1] + "\n";
+                    slider.value = float.Parse(words[2], CultureInfo.InvariantCulture);
+                    Settle();
+                    return Screen();
+                case "wait":
+                    if (words.Length < 2) break;
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    return Screen();
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is TargetInvocationException)
+        {
+            return "error: " + (e.InnerException ?? e).Message + "\n";
+        }
+        return "commands: click NAME [N], tap, set NAME VALUE, wait SECONDS\n";
+    }
+
+    /// <summary>The N-th (from 1) active component of that object name.</summary>
+    static T Find<T>(string name, int n) where T : Component
+    {
+        foreach (T found in UnityEngine.Object.FindObjectsOfType<T>())
+            if (found.gameObject.name == name && --n == 0) return found;
+        return null;
+    }
+
+    public void Wait(float seconds)
+    {
+        for (float t = 0f; t < seconds; t += Time.deltaTime) Engine.Frame();
+    }
+
+    /// <summary>Long enough for the 0.2 to 0.5 s animations and the scene fades to finish.</summary>
+    void Settle()
+    {
+        float t = 0f;
+        for (; t < SETTLE_MIN || (Engine.Busy && t < SETTLE_MAX); t += Time.deltaTime) Engine.Frame();
+    }
+
+    public void Quit() => Application.Quit();
+    #endregion
+
+    #region Screen
+    /// <summary>
+    /// The BGM playing, every active Text that is not fully transparent (object name, text and
+    /// font), every active Button (marked when not interactable) and the SEs played since the last
+    /// screen.
+    /// </summary>
+    public string Screen()
+    {
+        var sb = new StringBuilder();
+        foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+            if (source.loop && source.isPlaying) sb.Append("BGM ").AppendLine(source.clip.name);
+        foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
+        {
+            if (c is Text text && Visible(text))
+            {
+                sb.Append(text.name).Append(": ").Append(text.text.Replace("\n", " / "));
+                if (text.font != null) sb.Append("  {").Append(text.font.name).Append('}');
+                sb.AppendLine();
+            }
+            else if (c is Button button && button.isActiveAndEnabled)
+            {
+                sb.Append('[').Append(button.name).Append(']').AppendLine(button.interactable ? "" : " (off)");
+            }
+        }
+        if (AudioSource.OneShotLog.Count > 0)
+            sb.Append("SE ").AppendLine(string.Join(", ", AudioSource.OneShotLog.ConvertAll(clip => clip.name)));
+        AudioSource.OneShotLog.Clear();
+        return sb.ToString();
+    }
+
+    static bool Visible(Text text)
+    {
+        float alpha = text.color.a;
+        for (Transform t = text.transform; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null) alpha *= group.alpha;
+        }
+        return alpha > 0f && text.text.Length > 0;
+    }
+    #endregion
+}

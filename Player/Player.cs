@@ -161,7 +161,7 @@ public class Player
     }
 
     /// <summary>Long enough for the 0.2 to 0.5 s animations and the scene fades to finish.</summary>
-    void Settle()
+    public void Settle()
     {
         float t = 0f;
         for (; t < SETTLE_MIN || (Engine.Busy && t < SETTLE_MAX); t += Time.deltaTime) Engine.Frame();
@@ -173,8 +173,8 @@ public class Player
     #region Screen
     /// <summary>
     /// The BGM playing, every active Text that is not fully transparent (object name, text and
-    /// font), every active Button (marked when not interactable) and the SEs played since the last
-    /// screen.
+    /// font), every active Image's sprite, every active Button (marked when not interactable) and
+    /// the SEs played since the last screen.
     /// </summary>
     public string Screen()
     {
@@ -188,6 +188,10 @@ public class Player
                 sb.Append(text.name).Append(": ").Append(text.text.Replace("\n", " / "));
                 if (text.font != null) sb.Append("  {").Append(text.font.name).Append('}');
                 sb.AppendLine();
+            }
+            else if (c is Image image && image.sprite != null && image.isActiveAndEnabled)
+            {
+                sb.Append(image.name).Append(" <").Append(image.sprite.name).AppendLine(">");
             }
             else if (c is Button button && button.isActiveAndEnabled)
             {

@@ -105,8 +105,9 @@ public class ShopSkillCell : ShopSkillDisplayBase
     /// <param name="description"></param>
     public void RefreshDescriptionData(string name, string description)
     {
-        // Updates only the data; the text shows the change when the detail window next refreshes.
+        // The data is shared with the detail window, which shows the change when it next refreshes.
         m_Data.Name = name;
         m_Data.Description = description;
+        m_NameText.text = name;
     }
 }

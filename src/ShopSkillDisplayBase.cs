@@ -17,6 +17,12 @@ public class ShopSkillDisplayBase : MonoBehaviour
     protected const string LV_MAX = "Lv.Max";
 
     /// <summary>
+    /// 名前
+    /// </summary>
+    [SerializeField]
+    protected Text m_NameText;
+
+    /// <summary>
     /// レベル
     /// </summary>
     [SerializeField]
@@ -95,6 +101,7 @@ public class ShopSkillDisplayBase : MonoBehaviour
     {
         // Keeps a reference, not a copy, so later changes to this data show after the next redraw.
         m_Data = shopSkillData;
+        m_NameText.text = m_Data.Name;
         m_LevelText.text = m_Data.CurrentLevel < 10 ? string.Format(LV, m_Data.CurrentLevel) : LV_MAX;
         ReSetPrice();
     }

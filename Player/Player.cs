@@ -172,26 +172,31 @@ public class Player
 
     #region Screen
     /// <summary>
-    /// The BGM playing, every active Text that is not fully transparent (object name, text and
-    /// font), every active Image's sprite, every active Button (marked when not interactable) and
-    /// the SEs played since the last screen.
+    /// The BGM playing, every active Text that is not fully transparent (object name, text, font
+    /// and colour when not white), every active Image's sprite, Slider's value and Button (marked when not
+    /// interactable), and the SEs played since the last screen, with their volume when not full.
     /// </summary>
     public string Screen()
     {
         var sb = new StringBuilder();
         foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
-            if (source.loop && source.isPlaying) sb.Append("BGM ").AppendLine(source.clip.name);
+            if (source.loop && source.isPlaying) sb.Append("BGM ").Append(source.clip.name).AppendLine(Volume(source.volume));
         foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
         {
             if (c is Text text && Visible(text))
             {
                 sb.Append(text.name).Append(": ").Append(text.text.Replace("\n", " / "));
                 if (text.font != null) sb.Append("  {").Append(text.font.name).Append('}');
+                if (text.color.r < 1f || text.color.g < 1f || text.color.b < 1f) sb.Append("  #").Append(Hex(text.color.r)).Append(Hex(text.color.g)).Append(Hex(text.color.b));
                 sb.AppendLine();
             }
             else if (c is Image image && image.sprite != null && image.isActiveAndEnabled)
             {
                 sb.Append(image.name).Append(" <").Append(image.sprite.name).AppendLine(">");
+            }
+            else if (c is Slider slider && slider.isActiveAndEnabled)
+            {
+                sb.Append(slider.name).Append(" = ").AppendLine(slider.value.ToString("0.00", CultureInfo.InvariantCulture));
             }
             else if (c is Button button && button.isActiveAndEnabled)
             {
@@ -199,10 +204,15 @@ public class Player
             }
         }
         if (AudioSource.OneShotLog.Count > 0)
-            sb.Append("SE ").AppendLine(string.Join(", ", AudioSource.OneShotLog.ConvertAll(clip => clip.name)));
+            sb.Append("SE ").AppendLine(string.Join(", ", AudioSource.OneShotLog.ConvertAll(se => se.clip.name + Volume(se.volume))));
         AudioSource.OneShotLog.Clear();
         return sb.ToString();
     }
+
+    static string Hex(float v) => ((int)(v * 255f + 0.5f)).ToString("X2");
+
+    /// <summary>Shown only when not full.</summary>
+    static string Volume(float volume) => volume < 1f ? " @" + volume.ToString("0.00", CultureInfo.InvariantCulture) : "";
 
     static bool Visible(Text text)
     {

@@ -84,8 +84,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        /// <summary>The stand-in's own record of one-shot clips played, for the Player and tests.</summary>
-        public static readonly List<AudioClip> OneShotLog = new List<AudioClip>();
+        /// <summary>The stand-in's own record of one-shot clips played and their volume, for the Player and tests.</summary>
+        public static readonly List<(AudioClip clip, float volume)> OneShotLog = new List<(AudioClip, float)>();
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
@@ -93,7 +93,7 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { OneShotLog.Add(clip); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { OneShotLog.Add((clip, volumeScale)); }
     }
 
     public class CanvasGroup : Behaviour

@@ -174,7 +174,8 @@ public class Player
     /// <summary>
     /// The BGM playing, every active Text that is not fully transparent (object name, text, font
     /// and colour when not white), every active Image's sprite, Slider's value and Button (marked when not
-    /// interactable), and the SEs played since the last screen, with their volume when not full.
+    /// interactable), the world sprites in view, and the SEs played since the last screen, with
+    /// their volume when not full.
     /// </summary>
     public string Screen()
     {
@@ -203,10 +204,31 @@ public class Player
                 sb.Append('[').Append(button.name).Append(']').AppendLine(button.interactable ? "" : " (off)");
             }
         }
+        string sprites = Sprites();
+        if (sprites.Length > 0) sb.Append("Sprites ").AppendLine(sprites);
         if (AudioSource.OneShotLog.Count > 0)
             sb.Append("SE ").AppendLine(string.Join(", ", AudioSource.OneShotLog.ConvertAll(se => se.clip.name + Volume(se.volume))));
         AudioSource.OneShotLog.Clear();
         return sb.ToString();
+    }
+
+    /// <summary>The world sprites in the camera's view, by object name, with a count where several.</summary>
+    static string Sprites()
+    {
+        Camera camera = Array.Find(UnityEngine.Object.FindObjectsOfType<Camera>(), c => c.enabled);
+        if (camera == null) return "";
+        Vector3 min = camera.ViewportToWorldPoint(Vector3.zero), max = camera.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
+        var counts = new System.Collections.Generic.SortedDictionary<string, int>(StringComparer.Ordinal);
+        foreach (SpriteRenderer renderer in UnityEngine.Object.FindObjectsOfType<SpriteRenderer>())
+        {
+            Bounds b = renderer.bounds;
+            if (renderer.sprite == null || b.max.x < min.x || b.min.x > max.x || b.max.y < min.y || b.min.y > max.y) continue;
+            counts.TryGetValue(renderer.name, out int n);
+            counts[renderer.name] = n + 1;
+        }
+        var parts = new System.Collections.Generic.List<string>();
+        foreach (var pair in counts) parts.Add(pair.Value > 1 ? pair.Key + " x" + pair.Value : pair.Key);
+        return string.Join(", ", parts);
     }
 
     static string Hex(float v) => ((int)(v * 255f + 0.5f)).ToString("X2");

@@ -708,7 +708,7 @@ public class CharacterStateSingleton<T> where T : new()
         {
             // T must have a constructor that takes a Character, or Activator throws; the new()
             // constraint does not enforce this.
-            instance = (T)System.Activator.CreateInstance(typeof(T), character);
+            instance = (T)System.Activator.CreateInstance(typeof(T), new object[] { character });
         }
         return instance;
     }

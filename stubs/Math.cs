@@ -65,8 +65,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        public float ZAngle => (float)(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (y * y + z * z)) * Mathf.Rad2Deg);
-
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -131,7 +129,5 @@ namespace UnityEngine
 
         /// <summary>Float range includes both ends.</summary>
         public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
-
-        public static float value => (float)s_Random.NextDouble();
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; } = true;
         internal virtual Vector2 Size => Vector2.zero;
 
         public Bounds bounds

@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: int, float and string values kept in memory and written by Save
+// Stand-in for Unity's PlayerPrefs: int and float values kept in memory and written by Save
 // to PlayerPrefs.json beside the program, where the next start reads them back.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
         {
             public Dictionary<string, int> @int { get; set; } = new Dictionary<string, int>();
             public Dictionary<string, float> @float { get; set; } = new Dictionary<string, float>();
-            public Dictionary<string, string> @string { get; set; } = new Dictionary<string, string>();
         }
 
         static Store s_Store;
@@ -26,8 +25,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Values.@int[key] = value; }
         public static float GetFloat(string key, float defaultValue = 0f) => Values.@float.TryGetValue(key, out float v) ? v : defaultValue;
         public static void SetFloat(string key, float value) { Values.@float[key] = value; }
-        public static string GetString(string key, string defaultValue = "") => Values.@string.TryGetValue(key, out string v) ? v : defaultValue;
-        public static void SetString(string key, string value) { Values.@string[key] = value; }
         public static void DeleteAll() { s_Store = new Store(); }
 
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }

@@ -20,7 +20,6 @@ namespace UnityEngine
     {
         readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
         public void SetFloat(int id, float value) { m_Floats[id] = value; }
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public float GetFloat(int id) => m_Floats.TryGetValue(id, out float value) ? value : 0f;
         public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
     }
@@ -28,10 +27,9 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_Material;
-        public bool enabled { get; set; } = true;
 
         /// <summary>Each renderer has its own material, made on first use.</summary>
-        public Material material { get => m_Material ?? (m_Material = new Material()); set => m_Material = value; }
+        public Material material => m_Material ?? (m_Material = new Material());
     }
 
     public class SpriteRenderer : Renderer
@@ -53,7 +51,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float aspect { get; set; } = 1.5f;
 

@@ -13,9 +13,7 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Transform parent { get => m_Parent; set => SetParent(value); }
-        public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
+        public Transform parent => m_Parent;
 
         public Vector3 position
         {
@@ -110,6 +108,5 @@ namespace UnityEngine
 
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
-        public Vector2 sizeDelta { get; set; }
     }
 }

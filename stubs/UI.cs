@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Listeners.Add(call);
-        public void RemoveAllListeners() => m_Listeners.Clear();
         public void Invoke() { foreach (UnityAction call in m_Listeners.ToArray()) call(); }
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
-        public void RemoveAllListeners() => m_Listeners.Clear();
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in m_Listeners.ToArray()) call(arg0); }
     }
 }
@@ -56,7 +54,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Text : Graphic
@@ -68,7 +65,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
     }
 
     public class Selectable : UIBehaviour
@@ -96,17 +92,15 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
 
         float m_Value;
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
         public SliderEvent onValueChanged { get; } = new SliderEvent();
 
-        /// <summary>Clamped to the range; a change fires onValueChanged.</summary>
+        /// <summary>Clamped to 0..1; a change fires onValueChanged.</summary>
         public float value
         {
             get => m_Value;
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp(value, 0f, 1f);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);

@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -26,4 +29,19 @@ public sealed class Game : IDisposable
     public string Screen => Player.Screen();
 
     public void Dispose() => Player.Quit();
+
+    /// <summary>A click without the Player's settling frames, to see what happens in between.</summary>
+    public static void Click(string name) =>
+        UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == name).OnPointerClick(new PointerEventData(null));
+
+    /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
+    public static bool Until(float seconds, Func<bool> condition)
+    {
+        for (float t = 0f; t < seconds; t += Time.deltaTime)
+        {
+            if (condition()) return true;
+            Engine.Frame();
+        }
+        return condition();
+    }
 }

@@ -31,7 +31,7 @@ public class PartsTests : IDisposable
             button.AddComponent<Button>();
             Place<TouchButton>(button, ("m_Target", menu), ("m_MethodName", method), ("m_SE", SE.OK));
         }
-        Click("MenuRoot");
+        Game.Click("MenuRoot");
         game.Player.Wait(0.1f);
         float opening = panel.localScale.x;
         game.Player.Wait(0.2f);
@@ -311,9 +311,6 @@ public class PartsTests : IDisposable
     {
         for (float t = 0f; t < seconds; t += Time.deltaTime) Engine.Frame();
     }
-
-    static void Click(string name) =>
-        Object.FindObjectsOfType<Button>().First(b => b.name == name).OnPointerClick(new PointerEventData(null));
 
     /// <summary>Each open SimpleDialog's first visible text: its title, or its body when untitled.</summary>
     static string[] DialogFirstTexts() =>

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -43,8 +42,8 @@ public class PurchaseTests
         Assert.Contains("Description: Buy 1000 coins (+150 bonus)?", game.Do("click PurchaseItem 3"));
         Assert.DoesNotContain("Description:", game.Do("click No"));
         game.Do("click PurchaseItem 3");
-        Click("Yes");
-        Assert.True(Seen(game, () => Masked));
+        Game.Click("Yes");
+        Assert.True(Game.Until(1f, () => Masked));
         string screen = game.Do("wait 1");
         Assert.False(Masked);
         Assert.Contains("Body: The purchase failed.", screen);
@@ -68,8 +67,8 @@ public class PurchaseTests
     public void RestoreShowsTheConnectingMaskUntilTheCheckFinishes()
     {
         using var game = Store(7);
-        Click("Restore");
-        Assert.True(Seen(game, () => game.Screen.Contains("Message: Connecting...")));
+        Game.Click("Restore");
+        Assert.True(Game.Until(1f, () => game.Screen.Contains("Message: Connecting...")));
         string screen = game.Do("wait 1");
         Assert.DoesNotContain("Message:", screen);
         Assert.False(Masked);
@@ -108,19 +107,4 @@ public class PurchaseTests
 
     /// <summary>The fade manager's backdrop, which masks the screen.</summary>
     static bool Masked => Object.FindObjectsOfType<Image>().Any(image => image.name == "Shadow");
-
-    /// <summary>Runs frames for up to a second until the condition holds.</summary>
-    static bool Seen(Game game, System.Func<bool> condition)
-    {
-        for (int frame = 0; frame < 60; frame++)
-        {
-            game.Player.Wait(1f / 60f);
-            if (condition()) return true;
-        }
-        return false;
-    }
-
-    /// <summary>A click without the Player's settling frames, to see what happens in between.</summary>
-    static void Click(string name) =>
-        Object.FindObjectsOfType<Button>().First(b => b.name == name).OnPointerClick(new PointerEventData(null));
 }

@@ -25,17 +25,6 @@ public class StageTests
 
     static Character Chara => Find<Character>();
 
-    /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
-    static bool Until(float seconds, Func<bool> condition)
-    {
-        for (float t = 0f; t < seconds; t += Time.deltaTime)
-        {
-            if (condition()) return true;
-            Engine.Frame();
-        }
-        return condition();
-    }
-
     static void MaxSkills()
     {
         foreach (SkillManager.SKILL_TYPE type in Enum.GetValues(typeof(SkillManager.SKILL_TYPE)))
@@ -69,14 +58,14 @@ public class StageTests
         Transform layer = Find<StageLayer>().transform;
         float layerX = layer.position.x;
         game.Do("tap");
-        Assert.True(Until(3f, () => chara.DisplayPower < 50f));
+        Assert.True(Game.Until(3f, () => chara.DisplayPower < 50f));
         Assert.Contains("Speed: 48\n", game.Screen);
-        Assert.True(Until(3f, () => chara.DisplayPower < 48f));
+        Assert.True(Game.Until(3f, () => chara.DisplayPower < 48f));
         Assert.Equal(46f, chara.DisplayPower);
         Assert.Contains("Distance: ", game.Screen);
         Assert.True(layer.position.x < layerX);
         Assert.True(Find<CustomUVScrollAndBlur>().GetComponent<SpriteRenderer>().material.GetFloat("_ScrollX") > 0f);
-        Assert.True(Until(3f, () => Find<StageFrontBuilding>() != null));
+        Assert.True(Game.Until(3f, () => Find<StageFrontBuilding>() != null));
     }
 
     [Fact]
@@ -85,17 +74,17 @@ public class StageTests
         using var game = Stage(prefs: () => PlayerPrefs.SetInt(SkillManager.SKILL_TYPE.AttackRecoverInterval.ToString(), Consts.SKILL_MAX_LEVEL));
         Character chara = Chara;
         game.Do("tap");
-        Assert.True(Until(12f, () => game.Screen.Contains("Gauge: 100/100")));
-        Assert.True(Until(3f, () => !chara.IsInAction() && chara.MoveSpeed.y + chara.GritySpeed.y > 0f && chara.transform.position.y > 0f));
+        Assert.True(Game.Until(12f, () => game.Screen.Contains("Gauge: 100/100")));
+        Assert.True(Game.Until(3f, () => !chara.IsInAction() && chara.MoveSpeed.y + chara.GritySpeed.y > 0f && chara.transform.position.y > 0f));
         float power = chara.DisplayPower;
         Engine.Touch();
         Engine.Frame();
         Assert.Contains("Gauge: 0/100", game.Screen);
         Assert.True(chara.IsInAction());
-        Assert.True(Until(2f, () => !chara.IsInAction()));
+        Assert.True(Game.Until(2f, () => !chara.IsInAction()));
         Assert.Equal(power, chara.DisplayPower);
         Assert.True(chara.MoveSpeed.y >= 10f * 1.2f + 1f);
-        Assert.True(Until(1f, () => !game.Screen.Contains("Gauge: 0/100")));
+        Assert.True(Game.Until(1f, () => !game.Screen.Contains("Gauge: 0/100")));
     }
 
     [Fact]
@@ -103,11 +92,11 @@ public class StageTests
     {
         using var game = Stage();
         game.Do("tap");
-        Assert.True(Until(8f, () => Find<Coin>() != null));
+        Assert.True(Game.Until(8f, () => Find<Coin>() != null));
         Coin coin = Find<Coin>();
         Assert.True(coin.transform.position.x >= 4.79f);
-        Assert.True(Until(5f, () => coin == null));
-        Assert.True(Until(20f, () => game.Screen.Contains("StageGetCoin: + 10 Coin")));
+        Assert.True(Game.Until(5f, () => coin == null));
+        Assert.True(Game.Until(20f, () => game.Screen.Contains("StageGetCoin: + 10 Coin")));
 
         Character chara = Chara;
         var data = Resources.Load<SupporterDataCreator>("Data/0/SupporterList").SupporterItemList.First(d => d.State == Character.STATE.Rocket);
@@ -131,16 +120,16 @@ public class StageTests
         {
             Character chara = Chara;
             game.Do("tap");
-            Assert.True(Until(15f, () => Find<StagePointWall>() != null));
+            Assert.True(Game.Until(15f, () => Find<StagePointWall>() != null));
             Assert.True(chara.DisplayPower >= 20f);
-            Assert.True(Until(5f, () => Find<Floor>().GetInfo().EffectX == -3f));
+            Assert.True(Game.Until(5f, () => Find<Floor>().GetInfo().EffectX == -3f));
             Assert.DoesNotContain("GameOver", game.Screen);
         }
         using (var game = Stage())
         {
             Character chara = Chara;
             game.Do("tap");
-            Assert.True(Until(15f, () => Find<StagePointWall>() != null));
+            Assert.True(Game.Until(15f, () => Find<StagePointWall>() != null));
             chara.SetCollidedEffectX(15f - chara.DisplayPower);
             string screen = game.Do("wait 3");
             Assert.Contains("GameOver: GAME OVER", screen);
@@ -153,7 +142,7 @@ public class StageTests
     {
         using var game = Stage(prefs: MaxSkills, seed: 2);
         game.Do("tap");
-        Assert.True(Until(60f, () => Find<GameOverDialog>() != null));
+        Assert.True(Game.Until(60f, () => Find<GameOverDialog>() != null));
         string screen = game.Do("wait 1");
         Assert.Contains("BGM 03_Clear", screen);
         Assert.Contains("Clear: CLEAR!", screen);

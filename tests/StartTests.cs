@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -84,14 +83,11 @@ public class StartTests
     {
         using var game = new Game();
         Assert.Contains("SE 00_TitleStart, 05_SceneSwitch", game.Do("click Title"));
-        Click("Skip");
+        Game.Click("Skip");
         game.Player.Wait(0.1f);
-        Click("Page");
+        Game.Click("Page");
         string shop = game.Do("wait 1");
         Assert.Contains("[SkillSanple]", shop);
         Assert.Contains("SE 01_OK, 05_SceneSwitch\n", shop);
     }
-
-    static void Click(string name) =>
-        Object.FindObjectsOfType<Button>().First(b => b.name == name).OnPointerClick(new PointerEventData(null));
 }

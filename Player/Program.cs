@@ -10,7 +10,7 @@ public static class Program
     {
         var player = new Player();
         player.Boot();
-        player.Wait(0.5f);
+        player.Wait(1f);
         Console.Write(player.Screen());
         string line;
         while ((line = Console.ReadLine()) != null)

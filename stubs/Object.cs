@@ -39,8 +39,7 @@ namespace UnityEngine
         {
             var found = new List<T>();
             foreach (Transform root in Engine.Roots())
-                if (root.gameObject.activeSelf)
-                    found.AddRange(root.GetComponentsInChildren<T>());
+                found.AddRange(root.GetComponentsInChildren<T>());
             return found.ToArray();
         }
     }

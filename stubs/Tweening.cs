@@ -124,11 +124,7 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> s_Playing = new List<Tween>();
 
-        public static Sequence Sequence()
-        {
-            var sequence = new Sequence();
-            return sequence;
-        }
+        public static Sequence Sequence() => new Sequence();
 
         public static int Kill(object target)
         {

@@ -16,6 +16,12 @@ public class Player
     const float SETTLE_MIN = 0.5f;
     const float SETTLE_MAX = 3f;
 
+    /// <summary>The main scene's canvas, which holds the scenes, the dialogs and the fade.</summary>
+    Transform m_Canvas;
+
+    /// <summary>The full-screen backdrops (dialog shadows, the fade's shadow and mask), which stop touches to what lies under them.</summary>
+    readonly System.Collections.Generic.List<Image> m_Backdrops = new System.Collections.Generic.List<Image>();
+
     #region Main scene
     /// <summary>
     /// Builds the main scene: each object named after its component, serialized fields set before
@@ -40,7 +46,8 @@ public class Player
         Add<StageParticalManager>();
         var objectRoot = new GameObject("ObjectRoot");
 
-        var canvas = new GameObject("Canvas", typeof(RectTransform));
+        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+        m_Canvas = canvas.transform;
         RectTransform sceneRoot = Child(canvas, "SceneRoot").GetComponent<RectTransform>();
         Image shadow = Backdrop(canvas, "DialogShadow");
         Transform dialogRoot = Child(canvas, "DialogRoot").transform;
@@ -54,6 +61,7 @@ public class Player
         message.gameObject.SetActive(false);
         GameObject mask = Child(fadeObject, "Mask");
         mask.AddComponent<Image>().color = Color.white;
+        m_Backdrops.Add(mask.GetComponent<Image>());
         FadeManager fade = fadeObject.AddComponent<FadeManager>();
         Set(fade, "m_ImageRectTransfrom", mask.GetComponent<RectTransform>());
         Set(fade, "m_ShadowImage", fadeShadow);
@@ -91,9 +99,10 @@ public class Player
         return go;
     }
 
-    static Image Backdrop(GameObject parent, string name)
+    Image Backdrop(GameObject parent, string name)
     {
         Image image = Child(parent, name).AddComponent<Image>();
+        m_Backdrops.Add(image);
         image.color = new Color(0, 0, 0, 0);
         image.gameObject.SetActive(false);
         return image;
@@ -120,6 +129,8 @@ public class Player
                     if (words.Length < 2) break;
                     Button button = Find<Button>(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
                     if (button == null) return "no active button " + words[1] + "\n";
+                    Image cover = m_Backdrops.Find(backdrop => backdrop.isActiveAndEnabled && Layer(backdrop.transform) > Layer(button.transform));
+                    if (cover != null) return words[1] + " is covered by " + cover.name + "\n";
                     button.OnPointerClick(new PointerEventData(null));
                     Settle();
                     return Screen();
@@ -147,12 +158,27 @@ public class Player
         return "commands: click NAME [N], tap, set NAME VALUE, wait SECONDS\n";
     }
 
-    /// <summary>The N-th (from 1) active component of that object name.</summary>
+    /// <summary>The N-th (from 1) active component of that object name under a Canvas.</summary>
     static T Find<T>(string name, int n) where T : Component
     {
-        foreach (T found in UnityEngine.Object.FindObjectsOfType<T>())
+        foreach (T found in Drawn<T>())
             if (found.gameObject.name == name && --n == 0) return found;
         return null;
+    }
+
+    /// <summary>The active components under every Canvas: the UI the engine draws.</summary>
+    static System.Collections.Generic.IEnumerable<T> Drawn<T>() where T : Component
+    {
+        foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
+            foreach (T found in canvas.GetComponentsInChildren<T>())
+                yield return found;
+    }
+
+    /// <summary>The index of the main canvas' child that holds the object: a later one is drawn above.</summary>
+    int Layer(Transform t)
+    {
+        while (t.parent != m_Canvas) t = t.parent;
+        return t.GetSiblingIndex();
     }
 
     public void Wait(float seconds)
@@ -172,8 +198,8 @@ public class Player
 
     #region Screen
     /// <summary>
-    /// The BGM playing, every active Text that is not fully transparent (object name, text, font
-    /// and colour when not white), every active Image's sprite, Slider's value and Button (marked when not
+    /// The BGM playing, every active Text under the Canvas that is not fully transparent (object name, text, font
+    /// and colour when not white), every active Image's sprite, Slider's value and Button there (marked when not
     /// interactable), the world sprites in view, and the SEs played since the last screen, with
     /// their volume when not full.
     /// </summary>
@@ -182,7 +208,7 @@ public class Player
         var sb = new StringBuilder();
         foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
             if (source.loop && source.isPlaying) sb.Append("BGM ").Append(source.clip.name).AppendLine(Volume(source.volume));
-        foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
+        foreach (Component c in Drawn<Component>())
         {
             if (c is Text text && Visible(text))
             {

@@ -30,8 +30,8 @@ public class DialogManager : Singleton<DialogManager>
     public void AddDialog(DialogBase dialog)
 	{
 		m_Queue.Enqueue(dialog);
-		// While a queued dialog is open, new ones wait until OnClosedDialog pulls them off the
-		// queue.
+		// While a queued dialog is open or the backdrop fades out, new ones wait until
+		// OnClosedDialog or OnFadeFinished pulls them off the queue.
 		if(!m_IsShowing)
 		{
 			ShowDialog();
@@ -108,6 +108,7 @@ public class DialogManager : Singleton<DialogManager>
 	{
 		m_IsShowing = false;
 		m_ShadowImage.gameObject.SetActive(false);	
+		ShowDialog();
 	}
 
 	public void OnForceFadeFinished()

@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering, animation and audio components. Nothing is drawn or heard: they
 // keep the state the game sets (sprite, colour, material values, triggers, clips) and do the maths
-// the game reads (renderer bounds, the orthographic camera's viewport).
+// the game reads (renderer bounds, the orthographic camera's viewport). A Canvas only marks the UI
+// that is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -91,6 +92,11 @@ namespace UnityEngine
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale) { OneShotLog.Add((clip, volumeScale)); }
+    }
+
+    /// <summary>The root of the UI that is drawn: the Player shows what lies under one.</summary>
+    public class Canvas : Behaviour
+    {
     }
 
     public class CanvasGroup : Behaviour

@@ -21,7 +21,7 @@ public class PartsTests : IDisposable
     public void MenuControllerScalesTheMenuOpenAndShutAndItsYesOpensTheNextDialog()
     {
         using var game = new Game();
-        GameObject root = Ui("Menu").gameObject;
+        GameObject root = Ui("Menu", GameObject.Find("SceneRoot").transform).gameObject;
         RectTransform panel = Ui("Panel", root.transform);
         panel.localScale = new Vector3(0f, 1f, 1f);
         MenuController menu = Place<MenuController>(root, ("m_Menu", panel));

@@ -36,9 +36,9 @@ public class PurchaseTests
     }
 
     [Fact]
-    public void BuyingAsksToConfirmAndTheUnpaidAnswerUnmasksAndFailsWithoutCoins()
+    public void BuyingAsksToConfirmAndTheUnpaidAnswerUnmasksAndFailsWithoutCoinsAndTheNextDialogStillShows()
     {
-        using var game = Store(7);
+        using var game = Store(107);
         Assert.Contains("Description: Buy 1000 coins (+150 bonus)?", game.Do("click PurchaseItem 3"));
         Assert.DoesNotContain("Description:", game.Do("click No"));
         game.Do("click PurchaseItem 3");
@@ -47,8 +47,15 @@ public class PurchaseTests
         string screen = game.Do("wait 1");
         Assert.False(Masked);
         Assert.Contains("Body: The purchase failed.", screen);
-        Assert.Contains("Coin: 7\n", screen);
-        Assert.Equal(7, PlayerPrefs.GetInt(Consts.COIN));
+        Assert.Equal("DialogRoot", Object.FindObjectsOfType<SimpleDialog>().Single().transform.parent.name);
+        Assert.Contains("Coin: 107\n", screen);
+        Assert.Equal(107, PlayerPrefs.GetInt(Consts.COIN));
+        // The failed dialog came while the confirm dialog's backdrop faded out: it closes, and the
+        // shop's dialogs after it still show and answer.
+        Assert.DoesNotContain("Body:", game.Do("click Ok"));
+        game.Do("click Back");
+        Assert.Contains("Body: Level up this skill?", game.Do("click LevelUp"));
+        Assert.Contains("Coin: 7\n", game.Do("click Yes"));
     }
 
     [Fact]

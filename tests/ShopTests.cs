@@ -42,15 +42,24 @@ public class ShopTests
     }
 
     [Fact]
-    public void TooFewCoinsShowsTheNotEnoughDialogOnly()
+    public void TooFewCoinsShowsTheNotEnoughDialogOnlyAndALevelUpAskedAsItClosesStillShows()
     {
-        using var game = Shop(99);
+        using var game = Shop(120);
+        game.Do("click SkillSanple 3");
         string screen = game.Do("click LevelUp");
         Assert.Contains("Body: Not enough coins.", screen);
         Assert.DoesNotContain("[Yes]", screen);
-        screen = game.Do("click Ok");
-        Assert.Contains("Coin: 99", screen);
-        Assert.Equal(0, PlayerPrefs.GetInt("DefaultPower"));
+        Assert.Equal("LevelUp is covered by DialogShadow\n", game.Do("click LevelUp"));
+
+        // Asked while the backdrop fades out after the dialog has closed.
+        Game.Click("Ok");
+        Assert.True(Game.Until(1f, () => UnityEngine.Object.FindObjectsOfType<SimpleDialog>().Length == 0));
+        Game.Click("SkillSanple");
+        Game.Click("LevelUp");
+        Assert.Contains("Body: Level up this skill?", game.Do("wait 1"));
+        Assert.Contains("Coin: 20", game.Do("click Yes"));
+        Assert.Equal(0, PlayerPrefs.GetInt("AttackRecoverInterval"));
+        Assert.Equal(1, PlayerPrefs.GetInt("DefaultPower"));
     }
 
     [Fact]

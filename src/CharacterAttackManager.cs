@@ -89,7 +89,7 @@ public class CharacterAttackManager : MonoBehaviour
 	public void Reset()
 	{
 		this.m_AttackCoolTime = 0f;
-		// The recovery timer is not reset, so the first tick of the next stage may come early.
+		this.m_CurrentInterval = 0f;
 		this.m_CurrentValue = 0;
 	}
 

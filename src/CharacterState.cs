@@ -572,8 +572,6 @@ public class CharacterStateMidWall : CharacterState
         // often.
         if (m_CurrentInterval >= m_MinusInterval)
         {
-            // The timer is not reset on entry, so time left over from an earlier stay in a mid
-            // wall carries into the next one.
             m_CurrentInterval = 0f;
             m_Character.SetCollidedEffectX(m_MidWallData.EffectX);
         }
@@ -582,6 +580,7 @@ public class CharacterStateMidWall : CharacterState
     public override void EntryState(Character.STATE preState)
     {
         m_MidWallData = m_Data as MidWallData;
+        m_CurrentInterval = 0f;
         m_Character.ChangeAnimation(CharacterAnimationController.AnimationType.Fly);
         m_MinusInterval = m_Character.ApplySkillPlusValue(m_MidWallData.Delay, SkillManager.SKILL_TYPE.MidWallReduce);
     }

@@ -447,7 +447,7 @@ public class ShopScene : SceneBase
             Singleton<PlayerStatus>.I.ResetLanguage(lag);
 
             // 翻訳対象のテキスト用クラスを持つオブジェクトを列挙
-            LocalizeText[] localizeTexts = gameObject.GetComponentsInChildren<LocalizeText>();
+            LocalizeText[] localizeTexts = gameObject.GetComponentsInChildren<LocalizeText>(true);
             // 言語変更処理
             foreach (LocalizeText text in localizeTexts)
             {

@@ -109,6 +109,20 @@ public class ShopTests
     }
 
     [Fact]
+    public void ALanguageChangeAlsoReachesTheHiddenDiscountHint()
+    {
+        using var game = Shop(5000, () => PlayerPrefs.SetInt(Consts.SKILL_DISCOUNT, 20));
+        Assert.DoesNotContain("Discount:", game.Do("click Video"));
+        game.Do("click Option");
+        game.Do("click Japanese");
+        game.Do("click Ok");
+        game.Do("click LevelUp");
+        string screen = game.Do("click Yes");
+        Assert.Contains("Discount:", screen);
+        Assert.DoesNotContain("{EN}", screen);
+    }
+
+    [Fact]
     public void OfflineVideoShowsTheCheckNetworkDialogOnly()
     {
         using var game = Shop(0);

@@ -219,6 +219,38 @@ public class StageTests
     }
 
     [Fact]
+    public void AMidWallTakesPowerAfterItsWholeDelayInEachStay()
+    {
+        using var game = Stage();
+        Character chara = Chara;
+        chara.ChangeStateWithData(Character.STATE.CollideMidWall, new MidWallData(-1f, 0.5f));
+        game.Player.Wait(0.25f);
+        chara.ChangeState(Character.STATE.Idle);
+        chara.ChangeStateWithData(Character.STATE.CollideMidWall, new MidWallData(-1f, 0.5f));
+        game.Player.Wait(0.25f);
+        Assert.Equal(50f, chara.DisplayPower);
+        game.Player.Wait(0.25f);
+        Assert.Equal(49f, chara.DisplayPower);
+    }
+
+    [Fact]
+    public void AfterRetryTheGaugesFirstPointTakesTheWholeInterval()
+    {
+        using var game = Stage();
+        Character chara = Chara;
+        game.Do("tap");
+        Assert.True(Game.Until(1f, () => game.Screen.Contains("Gauge: 2/100")));
+        game.Player.Wait(0.2f);
+        chara.SetCollidedEffectX(-100f);
+        game.Do("wait 1");
+        game.Do("click Retry");
+        Engine.Touch();
+        game.Player.Wait(0.25f);
+        Assert.Contains("Gauge: 0/100", game.Screen);
+        Assert.True(Game.Until(0.3f, () => game.Screen.Contains("Gauge: 1/100")));
+    }
+
+    [Fact]
     public void CoinTotalAddsTheVideoBonusRoundedDown()
     {
         using var game = Stage();

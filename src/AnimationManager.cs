@@ -235,6 +235,8 @@ public class AnimationManager : Singleton<AnimationManager>
     /// <param name="callback">次のアニメーション再生時に呼ばれるコールバック.</param>
     private void EnqueueAnimation(Sequence animation, System.Action callback)
     {
+        // DOTween plays a new sequence at once, so it is held until its turn in the queue.
+        animation.Pause();
         AnimationStruct animationStruct = new AnimationStruct(animation, callback);
 
         m_AnimationQue.Enqueue(animationStruct);

@@ -310,6 +310,11 @@ public class Character : MonoBehaviour
 	/// </summary>
 	private void AdjustPos()
 	{
+		// The end-of-run slide goes down to the lower game-over floor and is not pulled back up.
+		if (m_State == STATE.GameOver || m_State == STATE.WallGameOver || m_State == STATE.ClearFinish)
+		{
+			return;
+		}
 		//判定としてtransformを直接参照
 		if (CachedTransform.position.y < m_AdjustNormalMinY)
 		{

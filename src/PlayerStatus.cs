@@ -122,8 +122,8 @@ public class PlayerStatus : Singleton<PlayerStatus>
 
 	public void SkillUp(SkillManager.SKILL_TYPE type, int cost)
 	{
-		// With too few coins, nothing is charged or changed.
-		if(m_Coin < cost)
+		// With too few coins, or at the top level, nothing is charged or changed.
+		if(m_Coin < cost || SkillLevelDict[(int)type] >= Consts.SKILL_MAX_LEVEL)
 		{
 			return;
 		}

@@ -37,6 +37,7 @@ public class VideoController : Singleton<VideoController> {
 
 	public void PlayVideo(Action<bool> playVideoCallback)
 	{
+		m_PlayVideoCallback = playVideoCallback;
 		// Each check that fails shows an OK dialog and returns before the mask or the ad is shown.
 		if(Utils.IsOffLine())
 		{
@@ -66,7 +67,6 @@ public class VideoController : Singleton<VideoController> {
 		// result.
 		Singleton<SceneManager>.I.ShowMask(FadeManager.MASK_COLOR_TYPE.Gray);
 
-		m_PlayVideoCallback = playVideoCallback;
 		ShowVideo();
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): tweens advance with the engine's frames and call OnComplete when
-// done. A lone tween starts at once; a Sequence starts when Play is called. Start values are taken
-// when a tween starts, and a lone tween whose target is destroyed is dropped.
+// done. As with DOTween's default auto-play, a lone tween or a Sequence starts at once unless Pause is
+// called, and Play starts it again. Start values are taken when a tween starts, and a lone tween whose
+// target is destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -124,7 +125,7 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> s_Playing = new List<Tween>();
 
-        public static Sequence Sequence() => new Sequence();
+        public static Sequence Sequence() => new Sequence().Play();
 
         public static int Kill(object target)
         {
@@ -182,6 +183,8 @@ namespace DG.Tweening
             if (!DOTween.s_Playing.Contains(t)) DOTween.s_Playing.Add(t);
             return t;
         }
+
+        public static T Pause<T>(this T t) where T : Tween { DOTween.s_Playing.Remove(t); return t; }
     }
 
     public static class ShortcutExtensions

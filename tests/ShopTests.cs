@@ -131,6 +131,13 @@ public class ShopTests
         Assert.Contains("Body: Please check your network connection.", screen);
         Assert.DoesNotContain("#FF4D4D", game.Do("click Ok"));
         Assert.Equal(0, PlayerPrefs.GetInt(Consts.SKILL_DISCOUNT));
+
+        // Each caller hears its own refusal.
+        bool? watched = null;
+        Singleton<VideoController>.I.PlayVideo(isSuccess => watched = isSuccess);
+        game.Do("wait 1");
+        game.Do("click Ok");
+        Assert.False(watched);
     }
 
     [Fact]
@@ -178,8 +185,9 @@ public class ShopTests
         Assert.Contains("[LevelUp] (off)", screen);
         Assert.Contains("Coin: 3500", screen);
 
-        Singleton<PlayerStatus>.I.SkillUp(SkillManager.SKILL_TYPE.DefaultPower, 0);
+        Singleton<PlayerStatus>.I.SkillUp(SkillManager.SKILL_TYPE.DefaultPower, 100);
         Assert.Equal(Consts.SKILL_MAX_LEVEL, PlayerPrefs.GetInt("DefaultPower"));
+        Assert.Equal(3500, Singleton<PlayerStatus>.I.Coin);
     }
 
     [Fact]

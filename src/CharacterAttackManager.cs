@@ -77,7 +77,7 @@ public class CharacterAttackManager : MonoBehaviour
 		}
 
 		m_CurrentValue -= 100;
-		m_AttackCoolTime = 0.3f;
+		m_AttackCoolTime = Consts.DEFAULT_ATK_COOL_TIME;
 		return true;
 	}
 

@@ -187,7 +187,7 @@ public class CoinManager : MonoBehaviour
             case DISPLAY_TYPE.Vertical:
                 {
                     // Grid of 5 rows by 3 columns, starting between Y 1.2 and 5.
-                    randomY = Random.Range(Consts.ITEM_Y_POS_MIN, 5f);
+                    randomY = Random.Range(Consts.ITEM_Y_POS_MIN, Consts.COIN_Y_POS_MAX_TALLER);
                     secondPos.y = randomY;
 
                     for (int lineCount = 0; lineCount < Consts.COIN_PRE_LINE_COUNT; lineCount++)
@@ -241,12 +241,12 @@ public class CoinManager : MonoBehaviour
                     {
                         spaceExtra = lineCount * Consts.COIN_SIZE;
 
-                        // Five diagonal lines, each going up 0.9 and right 0.4 per coin; every
-                        // line is shifted 0.9 to the right of the one before.
-                        for (int i = 0; i < 5; i++)
+                        // Three diagonal lines of five coins, each going up 0.9 and right 0.4 per
+                        // coin; every line is shifted 0.9 to the right of the one before.
+                        for (int i = 0; i < Consts.COIN_PRE_LINE_COUNT; i++)
                         {
                             firstPos.x = secondPos.x + i * 0.4f + spaceExtra;
-                            firstPos.y = secondPos.y + i * 0.9f;
+                            firstPos.y = secondPos.y + i * Consts.COIN_SIZE;
                             CreateCoin(firstPos);
                         }
                     }

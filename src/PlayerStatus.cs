@@ -38,13 +38,13 @@ public class PlayerStatus : Singleton<PlayerStatus>
 	{
 		// An unsaved key reads as 0, which is Language.None, so GetCurrentLanguage detects the
 		// system language on first use.
-		m_Language = (Language)PlayerPrefs.GetInt("language");
-		m_BGMVolume = PlayerPrefs.GetFloat("bgmVolume", 1.0f);
-		m_SEVolume = PlayerPrefs.GetFloat("seVolume", 1.0f);
-		m_SkipStory = (PlayerPrefs.GetInt("skipStory") == 1);
-		m_SkipTutorial = (PlayerPrefs.GetInt("skipTutorial") == 1);
-		m_Coin = PlayerPrefs.GetInt("coin");
-		m_DiscountValue = PlayerPrefs.GetInt("skillDiscount");
+		m_Language = (Language)PlayerPrefs.GetInt(Consts.LANGUAGE);
+		m_BGMVolume = PlayerPrefs.GetFloat(Consts.BGM_VOLUME, 1.0f);
+		m_SEVolume = PlayerPrefs.GetFloat(Consts.SE_VOLUME, 1.0f);
+		m_SkipStory = (PlayerPrefs.GetInt(Consts.SKIP_STORY) == 1);
+		m_SkipTutorial = (PlayerPrefs.GetInt(Consts.SKIP_TUTORAL) == 1);
+		m_Coin = PlayerPrefs.GetInt(Consts.COIN);
+		m_DiscountValue = PlayerPrefs.GetInt(Consts.SKILL_DISCOUNT);
 
 		m_SkillLevelDict = new Dictionary<int, int>();
 		// One saved level per SKILL_TYPE, keyed by its enum name. Unsaved skills start at level 0.
@@ -58,7 +58,7 @@ public class PlayerStatus : Singleton<PlayerStatus>
 
 	private void RefreshCoin()
 	{
-		PlayerPrefs.SetInt("coin", m_Coin);
+		PlayerPrefs.SetInt(Consts.COIN, m_Coin);
 		PlayerPrefs.Save();
 	}
 
@@ -85,7 +85,7 @@ public class PlayerStatus : Singleton<PlayerStatus>
 	private void SetDiscount(int value)
 	{
 		m_DiscountValue = value ;
-		PlayerPrefs.SetInt("skillDiscount", value);
+		PlayerPrefs.SetInt(Consts.SKILL_DISCOUNT, value);
 		PlayerPrefs.Save();
 	}
 
@@ -94,8 +94,8 @@ public class PlayerStatus : Singleton<PlayerStatus>
 	/// </summary>
 	public void AddDiscount()
 	{
-		m_DiscountValue += 10;
-		m_DiscountValue = Mathf.Min(m_DiscountValue, 30);
+		m_DiscountValue += Consts.PRE_DISCOUNT_VALUE;
+		m_DiscountValue = Mathf.Min(m_DiscountValue, Consts.SKILL_DISCOUNT_MAX);
 		SetDiscount(m_DiscountValue);
 	}
 
@@ -131,7 +131,7 @@ public class PlayerStatus : Singleton<PlayerStatus>
 		int value = SkillLevelDict[(int)type];
 		value++;
 		// Levels cap at 10.
-		value = Mathf.Min(10, value);
+		value = Mathf.Min(Consts.SKILL_MAX_LEVEL, value);
 		SkillLevelDict[(int)type] = value;
 		SetSkillLevel(type, value);
 		// Keeps the skill value table in step with the new level.
@@ -146,7 +146,7 @@ public class PlayerStatus : Singleton<PlayerStatus>
 	public void SetSkipTutoral()
 	{
 		m_SkipTutorial = true;
-		PlayerPrefs.SetInt("skipTutorial", 1);
+		PlayerPrefs.SetInt(Consts.SKIP_TUTORAL, 1);
 		PlayerPrefs.Save();
 	}
 
@@ -158,7 +158,7 @@ public class PlayerStatus : Singleton<PlayerStatus>
 	public void SetSkipStory()
 	{
 		m_SkipStory = true;
-		PlayerPrefs.SetInt("skipStory", 1);
+		PlayerPrefs.SetInt(Consts.SKIP_STORY, 1);
 		PlayerPrefs.Save();
 	}
 
@@ -175,8 +175,8 @@ public class PlayerStatus : Singleton<PlayerStatus>
 	{
 		m_BGMVolume = bgmVolume;
 		m_SEVolume = seVolume;
-		PlayerPrefs.SetFloat("bgmVolume", bgmVolume);
-		PlayerPrefs.SetFloat("seVolume", seVolume);
+		PlayerPrefs.SetFloat(Consts.BGM_VOLUME, bgmVolume);
+		PlayerPrefs.SetFloat(Consts.SE_VOLUME, seVolume);
 		PlayerPrefs.Save();
 	}
 	#endregion
@@ -186,7 +186,7 @@ public class PlayerStatus : Singleton<PlayerStatus>
 	public void SetLanguage(Language lag)
 	{
 		m_Language = lag;
-		PlayerPrefs.SetInt("language", (int)m_Language);
+		PlayerPrefs.SetInt(Consts.LANGUAGE, (int)m_Language);
 		PlayerPrefs.Save();
 	}
 	

@@ -275,14 +275,13 @@ public class ShopScene : SceneBase
         m_ShopSkillDetailWindow.Refresh(data);
 
         // 上限値なら押せない
-        m_LevelUpButton.ButtonEnable(data.CurrentLevel >= 10 ? false : true);
+        m_LevelUpButton.ButtonEnable(data.CurrentLevel < Consts.SKILL_MAX_LEVEL);
 
         // 割引済みなら未ボタンを表示しない
-        m_VideoButton.ButtonEnable(DiscountValue == 30 ? false : true);
+        m_VideoButton.ButtonEnable(DiscountValue != Consts.SKILL_DISCOUNT_MAX);
 
-        // 30 is treated as the top discount: at 30 both the video button and this text are turned
-        // off.
-        m_DiscountText.SetActive(DiscountValue == 30 ? false : true);
+        // At the top discount both the video button and this text are turned off.
+        m_DiscountText.SetActive(DiscountValue != Consts.SKILL_DISCOUNT_MAX);
     }
 
     /// <summary>
@@ -299,7 +298,7 @@ public class ShopScene : SceneBase
     public void OnTouchedWatchVideo()
     {
         // 割引済み
-        if (DiscountValue == 30)
+        if (DiscountValue == Consts.SKILL_DISCOUNT_MAX)
         {
             return;
         }
@@ -322,9 +321,9 @@ public class ShopScene : SceneBase
             Singleton<SoundManager>.I.PlaySE(SE.Title_2);
 
             // 間引済みなら未ボタンを表示しない
-            m_VideoButton.ButtonEnable(DiscountValue == 30 ? false : true);
+            m_VideoButton.ButtonEnable(DiscountValue != Consts.SKILL_DISCOUNT_MAX);
 
-            m_DiscountText.SetActive(DiscountValue == 30 ? false : true);
+            m_DiscountText.SetActive(DiscountValue != Consts.SKILL_DISCOUNT_MAX);
 
             // 各セルの表示も更新
             for (int i = 0; i < m_ShopSkillCellList.Count; ++i)
@@ -388,7 +387,7 @@ public class ShopScene : SceneBase
         data.RefreshDataAndClearDiscount(level, price);
 
         // 上限値なら押せない
-        m_LevelUpButton.ButtonEnable(level >= 10 ? false : true);
+        m_LevelUpButton.ButtonEnable(level < Consts.SKILL_MAX_LEVEL);
 
         // ここで現在選択してるセルも更新しないとだめ
         m_CurrentCell.Refresh(data);
@@ -407,10 +406,10 @@ public class ShopScene : SceneBase
         }
 
         // 間引済みなら映像ボタン無効
-        m_VideoButton.ButtonEnable(DiscountValue == 30 ? false : true);
+        m_VideoButton.ButtonEnable(DiscountValue != Consts.SKILL_DISCOUNT_MAX);
 
         // 割引なのテキスト表示
-        m_DiscountText.SetActive(DiscountValue == 30 ? false : true);
+        m_DiscountText.SetActive(DiscountValue != Consts.SKILL_DISCOUNT_MAX);
     }
 
     /// <summary>

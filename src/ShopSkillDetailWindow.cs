@@ -29,6 +29,6 @@ public class ShopSkillDetailWindow : ShopSkillDisplayBase
         m_Description.text = Utils.ReplaceLineCode(data.Description);
 
         // 最大レベルなら表示を変える
-        m_LevelText.text = m_Data.CurrentLevel < 10 ? string.Format(LV, m_Data.CurrentLevel) : LV_MAX;
+        m_LevelText.text = m_Data.CurrentLevel < Consts.SKILL_MAX_LEVEL ? string.Format(LV, m_Data.CurrentLevel) : LV_MAX;
     }
 }

@@ -73,7 +73,7 @@ public class ShopSkillDisplayBase : MonoBehaviour
     protected void ReSetPrice()
     {
         // 最大レベルはそもそも数字いらない
-        if (m_Data.CurrentLevel >= 10)
+        if (m_Data.CurrentLevel >= Consts.SKILL_MAX_LEVEL)
         {
             m_Price.text = CANT_LEVEL_UP;
             m_Price.color = Color.gray;
@@ -102,7 +102,7 @@ public class ShopSkillDisplayBase : MonoBehaviour
         // Keeps a reference, not a copy, so later changes to this data show after the next redraw.
         m_Data = shopSkillData;
         m_NameText.text = m_Data.Name;
-        m_LevelText.text = m_Data.CurrentLevel < 10 ? string.Format(LV, m_Data.CurrentLevel) : LV_MAX;
+        m_LevelText.text = m_Data.CurrentLevel < Consts.SKILL_MAX_LEVEL ? string.Format(LV, m_Data.CurrentLevel) : LV_MAX;
         ReSetPrice();
     }
 

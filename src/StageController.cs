@@ -96,7 +96,7 @@ public class StageController : MonoBehaviour
     int m_BaseCoins;
 
     /// <summary>合計コイン数.</summary>
-    int m_TotalCoins { get { return (int)(m_BaseCoins + (((float)m_BaseCoins * (float)m_CurrentBounes) / 100f)); } }
+    int m_TotalCoins { get { return (int)(m_BaseCoins + (((float)m_BaseCoins * (float)m_CurrentBounes) / Consts.PRESENT_FLOAT)); } }
 
     /// <summary>m_CurrentBounes 現在のコインのボーナス率.</summary>
     int m_CurrentBounes;

@@ -666,9 +666,9 @@ public class Character : MonoBehaviour
 	{
 		// The Rich skill adds a flat amount per enemy coin pickup, truncated to an integer, not a
 		// percentage.
-		int c = coin + (int)m_SkillValueDict[(int)SkillManager.SKILL_TYPE.Rich];
-		m_GetCoinCount += c;
-		m_StageUI.EnqueueGetCoin(c);
+		int coinCount = coin + (int)m_SkillValueDict[(int)SkillManager.SKILL_TYPE.Rich];
+		m_GetCoinCount += coinCount;
+		m_StageUI.EnqueueGetCoin(coinCount);
 	}
 
 	public void OnPowerGaugeChanged(int currentValue)

@@ -77,10 +77,10 @@ public class CoinManager : MonoBehaviour
         {
             for (int i = m_CurrentCoinList.Count - 1; i >= 0; i--)
             {
-                var C = m_CurrentCoinList[i];
-                if (C.CheckDestroy(cameraLeftX, cameraRightX))
+                var coin = m_CurrentCoinList[i];
+                if (coin.CheckDestroy(cameraLeftX, cameraRightX))
                 {
-                    m_CurrentCoinList.RemoveAndDestory(C);
+                    m_CurrentCoinList.RemoveAndDestory(coin);
                 }
             }
         }
@@ -115,15 +115,14 @@ public class CoinManager : MonoBehaviour
         m_CurrentDelayTime += Time.deltaTime;
         // Camera right edge in this object's local space, so it can be compared with the largest
         // local X of any coin placed so far.
-        float X1 = transform.InverseTransformPoint(new Vector3(cameraRightX, 0f, 0f)).x;
-        float X2 = currentMaxX;
+        float cameraRightLocalX = transform.InverseTransformPoint(new Vector3(cameraRightX, 0f, 0f)).x;
         if (m_CurrentDelayTime < m_Interval)
         {
             return false;
         }
         // When earlier coins are still ahead of the camera, the timer is set back to 1.5 s, so the
         // next try comes 3.5 s later under the 5 s interval.
-        if (X1 < X2)
+        if (cameraRightLocalX < currentMaxX)
         {
             m_CurrentDelayTime = 1.5f;
             return false;

@@ -18,13 +18,13 @@ public abstract class DestoryBase : MonoBehaviour {
     public virtual bool CheckDestroy(float cameraLeftX, float cameraRightX)
     {
         // Removed once it is fully left of the camera, or fully right of it.
-        float R = GetLimitRight();
-        if (R < cameraLeftX)
+        float limitRight = GetLimitRight();
+        if (limitRight < cameraLeftX)
         {
             return true;
         }
-        float L = GetLimitLeft();
-        if (L > cameraRightX)
+        float limitLeft = GetLimitLeft();
+        if (limitLeft > cameraRightX)
         {
             return true;
         }
@@ -52,9 +52,9 @@ public class LeftDestoryBase : DestoryBase
     /// </summary>
     public override bool CheckDestroy(float cameraLeftX, float cameraRightX)
     {
-        float R = GetLimitRight();
+        float limitRight = GetLimitRight();
 
-        if (R < cameraLeftX)
+        if (limitRight < cameraLeftX)
         {
             return true;
         }

@@ -41,12 +41,12 @@ public class SoundManager : Singleton<SoundManager>
 
     public void PlaySE(SE seEnum)
     {
-        int num = (int)seEnum;
-        if(num < 0 || num >= m_SeClips.Length)
+        int index = (int)seEnum;
+        if(index < 0 || index >= m_SeClips.Length)
         {
             return;
         }
-        AudioClip clip = m_SeClips[num];
+        AudioClip clip = m_SeClips[index];
         if(clip == null)
         {
             return;
@@ -56,12 +56,12 @@ public class SoundManager : Singleton<SoundManager>
 
     public void PlayBGM(BGM bgmEnum)
     {
-        int num = (int)bgmEnum;
-        if (num < 0 || num >= m_BgmClips.Length)
+        int index = (int)bgmEnum;
+        if (index < 0 || index >= m_BgmClips.Length)
         {
             return;
         }
-        AudioClip clip = m_BgmClips[num];
+        AudioClip clip = m_BgmClips[index];
         // Asking for the track already set keeps it playing instead of restarting it.
         if (clip == null || clip == m_BgmSource.clip)
         {

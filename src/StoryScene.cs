@@ -11,7 +11,7 @@ public class StoryScene : SceneBase
     /// <summary>
     /// スプライトPath
     /// </summary>
-    private const string STAGE_BUILDING_SPRITE_PRFIX = "story0{0}";
+    private const string STORY_SPRITE_PREFIX = "story0{0}";
 
     /// <summary>
     /// ストーリー用画像が入ってるアトラス
@@ -127,7 +127,7 @@ public class StoryScene : SceneBase
     private void SetImage()
     {
         // story00のように名前を作る
-        string name = string.Format(STAGE_BUILDING_SPRITE_PRFIX, m_CurrentIdx);
+        string name = string.Format(STORY_SPRITE_PREFIX, m_CurrentIdx);
 
         Sprite sprite = m_StoryAtlas.GetSprite(name);
         m_StoryImage.sprite = sprite;

@@ -360,7 +360,7 @@ public class Character : MonoBehaviour
 		}
 		FloorData data = floor.GetInfo();
 
-		ChangeStateWithData(STATE.CollideFloor, (AbstractData)data);
+		ChangeStateWithData(STATE.CollideFloor, data);
 	}
 
 	private void CollideEnemyAction(Enemy enemy)
@@ -379,7 +379,7 @@ public class Character : MonoBehaviour
 			return;
 		}
 		//ここでステートにより挙動を分ける
-		ChangeStateWithData(data.State, (AbstractData)data);
+		ChangeStateWithData(data.State, data);
 	}
 
 	/// <summary>

@@ -54,7 +54,6 @@ public class MessageManager : Singleton<MessageManager>
 			return ERROR_MESSAGE;
 		}
 		// "@@" in stored text marks a line break.
-		string message = m_Messages[index].Replace("@@", "\n");
-		return message;
+		return m_Messages[index].Replace("@@", "\n");
 	}
 }

@@ -96,7 +96,7 @@ public class StageController : MonoBehaviour
     int m_BaseCoins;
 
     /// <summary>合計コイン数.</summary>
-    int m_TotalCoins { get { return (int)(m_BaseCoins + (((float)m_BaseCoins * (float)m_CurrentBounes) / Consts.PRESENT_FLOAT)); } }
+    int m_TotalCoins { get { return (int)(m_BaseCoins + (float)m_BaseCoins * m_CurrentBounes / Consts.PRESENT_FLOAT); } }
 
     /// <summary>m_CurrentBounes 現在のコインのボーナス率.</summary>
     int m_CurrentBounes;
@@ -253,7 +253,6 @@ public class StageController : MonoBehaviour
 
         m_BaseCoins = 0;
         m_CurrentStageIdx = 0;
-        m_BaseCoins = 0;
         m_CurrentBounes = 0;
         m_CurrentMaxX = 0f;
 

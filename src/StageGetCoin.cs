@@ -36,11 +36,9 @@ public class StageGetCoin : MonoBehaviour
     private void StartAnimation()
     {
         // The text rises to anchored y 50 over 0.5 s, and the fade lasts the same time.
-        int val = 50;
-
         m_Text.DOFade(0f, 0.5f).SetEase(Ease.InOutQuint);
         // Only the move tween destroys the object; the fade runs beside it.
-        m_CachedTrans.DOAnchorPosY(val, 0.5f).SetEase(Ease.InOutQuint).OnComplete(OnTweenComplete);
+        m_CachedTrans.DOAnchorPosY(50, 0.5f).SetEase(Ease.InOutQuint).OnComplete(OnTweenComplete);
     }
 
     private void OnTweenComplete()

@@ -39,8 +39,7 @@ public class Utils : MonoBehaviour
         }
         // Loads the template a second time instead of reusing prefab; the result is null if the
         // asset is not a GameObject.
-        var instance = Instantiate(Resources.Load(PrefabPath)) as GameObject;
-        return instance;
+        return Instantiate(Resources.Load(PrefabPath)) as GameObject;
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ using Xunit;
 using Move = AnimationManager.AnimationMoveType;
 using Object = UnityEngine.Object;
 
-/// <summary>Parts that no screen places, each placed as a prefab would place it (issue 7).</summary>
+/// <summary>Parts that no screen places, each placed as a prefab would place it.</summary>
 public class PartsTests : IDisposable
 {
     const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The coin store: listing, buying, restoring, offline (issue 5).</summary>
+/// <summary>The coin store: listing, buying, restoring, offline.</summary>
 public class PurchaseTests
 {
     /// <summary>Boots with the story seen and these coins, and opens the store from the shop.</summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>Shop actions: skill level-up, video discount, options (issue 4).</summary>
+/// <summary>Shop actions: skill level-up, video discount, options.</summary>
 public class ShopTests
 {
     /// <summary>Boots straight into the shop with these coins and levels.</summary>

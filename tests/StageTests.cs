@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The stage: a run from launch to clear or game over, and the game-over dialog (issue 6).</summary>
+/// <summary>The stage: a run from launch to clear or game over, and the game-over dialog.</summary>
 public class StageTests
 {
     /// <summary>Boots into the stage with a fixed random seed, so that runs repeat.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The start and the first screens: title, story, shop list (issue 3).</summary>
+/// <summary>The start and the first screens: title, story, shop list.</summary>
 public class StartTests
 {
     [Fact]
